@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using synapse.utilities;
+
+namespace InterfaceAnnotation.Control
+{
+
+    public class InterfaceAnnotationAppLogic
+    {
+        private FormAnnotation form;
+        public bool ready;
+        private String outputFile;
+        public List<String> thematics = new List<string>();
+
+        // Tuple<DocumentTitle,DocumentContent>
+        public Tuple<String, String> currentDoc = null;
+        public Queue<Tuple<String, String>> docs = new Queue<Tuple<string, string>>();
+        // DocumentTitle, (DocumentContent, Thematics)
+        public Dictionary<String, Tuple<String, List<String>>> thematizedDocs = new Dictionary<string, Tuple<String, List<String>>>();
+
+        public InterfaceAnnotationAppLogic(FormAnnotation form)
+        {
+            this.form = form;
+            this.form.setController(this);
+            ready = false;
+        }
+
+        public void Load(String categoriesFile, String corpusFile)
+        {
+            SimpleCSV csv = new SimpleCSV(';');
+            List<List<String>> corpus = csv.readCSV(corpusFile, true);
+            foreach(List<String> csvLine in corpus)
+            {
+                docs.Enqueue(new Tuple<String, String>(csvLine[0], csvLine[1]));
+            }
+
+            List<List<String>> thematicsFromCsv = csv.readCSV(categoriesFile, false);
+            foreach(List<String> csvLine in thematicsFromCsv)
+            {
+                thematics.Add(csvLine[0]);
+            }
+            // The "hh" pattern is a 12-hour clock with no AM/PM marker, so a load at 2 PM and one
+            // at 2 AM on the same day produce the same file name.
+            this.outputFile = corpusFile + "." + DateTime.Now.ToString("yyMMdd-hhmm") + ".csv";
+            ready = true;
+        }
+
+        public void LoadNextFile()
+        {
+            if (!ready) throw new InvalidOperationException("Not ready. Load a model and a corpus first.");
+            // Throws InvalidOperationException once the queue is empty, so callers must stop after
+            // the last document.
+            currentDoc = docs.Dequeue();
+        }
+
+        public void SaveCurrentTags()
+        {
+            List<String> selectedThematics = new List<string>();
+            for(int i=0; i<thematics.Count; i++)
+            {
+                // Assumes the form has one checkbox per theme, in the same order as the thematics
+                // list.
+                if (form.GetCheckboxForThematicIndex(i).Checked)
+                    selectedThematics.Add(thematics[i]);
+            }
+            // Dictionary.Add throws if a title is saved twice, so duplicate titles in the corpus
+            // or a second save of the same document fail here.
+            thematizedDocs.Add(currentDoc.Item1, new Tuple<string, List<string>>(currentDoc.Item2, selectedThematics));
+            saveToFile();
+        }
+
+        public void saveToFile()
+        {
+            StringBuilder csvContent = new StringBuilder();
+            foreach(String doc in thematizedDocs.Keys)
+            {
+                // Embedded quotes become backslash-quote, not the doubled quotes that
+                // SimpleCSV.formatCell undoes, so this output does not read back unchanged.
+                String cleaned = thematizedDocs[doc].Item1.Replace("\"","\\\"");
+                String thematics = String.Join(", ", thematizedDocs[doc].Item2);
+                csvContent.AppendLine(String.Format("{0};\"{1}\";{2}", doc, cleaned, thematics));
+            }
+            // Rewrites the whole file from every saved document on each call, so the file always
+            // holds all tags so far.
+            System.IO.File.WriteAllText(outputFile, csvContent.ToString());
+        }
+
+    }
+}
