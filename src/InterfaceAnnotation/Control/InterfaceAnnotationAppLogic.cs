@@ -42,9 +42,7 @@ namespace InterfaceAnnotation.Control
             {
                 thematics.Add(csvLine[0]);
             }
-            // The "hh" pattern is a 12-hour clock with no AM/PM marker, so a load at 2 PM and one
-            // at 2 AM on the same day produce the same file name.
-            this.outputFile = corpusFile + "." + DateTime.Now.ToString("yyMMdd-hhmm") + ".csv";
+            this.outputFile = corpusFile + "." + DateTime.Now.ToString("yyMMdd-HHmm") + ".csv";
             ready = true;
         }
 
@@ -77,9 +75,7 @@ namespace InterfaceAnnotation.Control
             StringBuilder csvContent = new StringBuilder();
             foreach(String doc in thematizedDocs.Keys)
             {
-                // Embedded quotes become backslash-quote, not the doubled quotes that
-                // SimpleCSV.formatCell undoes, so this output does not read back unchanged.
-                String cleaned = thematizedDocs[doc].Item1.Replace("\"","\\\"");
+                String cleaned = thematizedDocs[doc].Item1.Replace("\"","\"\"");
                 String thematics = String.Join(", ", thematizedDocs[doc].Item2);
                 csvContent.AppendLine(String.Format("{0};\"{1}\";{2}", doc, cleaned, thematics));
             }
