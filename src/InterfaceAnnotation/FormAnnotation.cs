@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using InterfaceAnnotation.Control;
 
@@ -8,7 +7,6 @@ namespace InterfaceAnnotation
     public class FormAnnotation : Form
     {
         private InterfaceAnnotationAppLogic controller;
-        private List<CheckBox> checkboxes = new List<CheckBox>();
         private FlowLayoutPanel panelThematics = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 250, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
         public Label labelTitle = new Label { Dock = DockStyle.Top, Height = 30 };
         public TextBox textContent = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
@@ -32,7 +30,7 @@ namespace InterfaceAnnotation
 
         public CheckBox GetCheckboxForThematicIndex(int index)
         {
-            return checkboxes[index];
+            return (CheckBox)panelThematics.Controls[index];
         }
 
         private static String askFile(String title)
@@ -56,12 +54,9 @@ namespace InterfaceAnnotation
         {
             controller.Load(categoriesFile, corpusFile);
             panelThematics.Controls.Clear();
-            checkboxes.Clear();
             foreach (String thematic in controller.thematics)
             {
-                CheckBox checkbox = new CheckBox { Text = thematic, AutoSize = true };
-                checkboxes.Add(checkbox);
-                panelThematics.Controls.Add(checkbox);
+                panelThematics.Controls.Add(new CheckBox { Text = thematic, AutoSize = true });
             }
             showNextDocument();
         }
@@ -81,7 +76,7 @@ namespace InterfaceAnnotation
         public void SaveAndNext()
         {
             if (controller.ready) controller.SaveCurrentTags();
-            foreach (CheckBox checkbox in checkboxes) checkbox.Checked = false;
+            foreach (CheckBox checkbox in panelThematics.Controls) checkbox.Checked = false;
             showNextDocument();
         }
 
