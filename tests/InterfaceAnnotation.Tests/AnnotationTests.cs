@@ -48,22 +48,27 @@ namespace InterfaceAnnotation.Tests
         public void SavedTagsReadBackUnchangedIn24HourFile()
         {
             String before = DateTime.Now.ToString("yyMMdd-HHmm");
-            String corpusFile = load("title;content\nfirst;\"a 5\"\" screen; big\"\nsecond;two\n");
+            String corpusFile = load("title;content\n\"a 5\"\" TV\";\"a 5\"\" screen; big\"\nsecond;two\nsecond;three\n");
             String after = DateTime.Now.ToString("yyMMdd-HHmm");
             form.GetCheckboxForThematicIndex(0).Checked = true;
             form.GetCheckboxForThematicIndex(2).Checked = true;
             form.SaveAndNext();
             Assert.False(form.GetCheckboxForThematicIndex(0).Checked);
             Assert.Equal("second", form.labelTitle.Text);
+            form.GetCheckboxForThematicIndex(0).Checked = true;
+            controller.SaveCurrentTags();
+            form.GetCheckboxForThematicIndex(0).Checked = false;
             form.GetCheckboxForThematicIndex(1).Checked = true;
+            form.SaveAndNext();
             form.SaveAndNext();
 
             String output = Assert.Single(Directory.GetFiles(dir, "corpus.csv.*.csv"));
             Assert.Contains(output, new[] { corpusFile + "." + before + ".csv", corpusFile + "." + after + ".csv" });
             List<List<String>> rows = new SimpleCSV(';').readCSV(output);
-            Assert.Equal(2, rows.Count);
-            Assert.Equal(new List<String> { "first", "a 5\" screen; big", "sport, science" }, rows[0]);
+            Assert.Equal(3, rows.Count);
+            Assert.Equal(new List<String> { "a 5\" TV", "a 5\" screen; big", "sport, science" }, rows[0]);
             Assert.Equal(new List<String> { "second", "two", "politics" }, rows[1]);
+            Assert.Equal(new List<String> { "second", "three", "" }, rows[2]);
         }
 
         [Fact]

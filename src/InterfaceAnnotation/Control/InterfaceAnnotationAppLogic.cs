@@ -18,8 +18,8 @@ namespace InterfaceAnnotation.Control
         // Tuple<DocumentTitle,DocumentContent>
         public Tuple<String, String> currentDoc = null;
         public Queue<Tuple<String, String>> docs = new Queue<Tuple<string, string>>();
-        // DocumentTitle, (DocumentContent, Thematics)
-        public Dictionary<String, Tuple<String, List<String>>> thematizedDocs = new Dictionary<string, Tuple<String, List<String>>>();
+        // (DocumentTitle, DocumentContent), Thematics
+        public Dictionary<Tuple<String, String>, List<String>> thematizedDocs = new Dictionary<Tuple<String, String>, List<String>>();
 
         public InterfaceAnnotationAppLogic(FormAnnotation form)
         {
@@ -64,20 +64,19 @@ namespace InterfaceAnnotation.Control
                 if (form.GetCheckboxForThematicIndex(i).Checked)
                     selectedThematics.Add(thematics[i]);
             }
-            // Dictionary.Add throws if a title is saved twice, so duplicate titles in the corpus
-            // or a second save of the same document fail here.
-            thematizedDocs.Add(currentDoc.Item1, new Tuple<string, List<string>>(currentDoc.Item2, selectedThematics));
+            // A document saved again keeps its latest tags; documents that share a title stay apart.
+            thematizedDocs[currentDoc] = selectedThematics;
             saveToFile();
         }
 
         public void saveToFile()
         {
             StringBuilder csvContent = new StringBuilder();
-            foreach(String doc in thematizedDocs.Keys)
+            foreach(Tuple<String, String> doc in thematizedDocs.Keys)
             {
-                String cleaned = thematizedDocs[doc].Item1.Replace("\"","\"\"");
-                String thematics = String.Join(", ", thematizedDocs[doc].Item2);
-                csvContent.AppendLine(String.Format("{0};\"{1}\";{2}", doc, cleaned, thematics));
+                String cleaned = doc.Item2.Replace("\"","\"\"");
+                String thematics = String.Join(", ", thematizedDocs[doc]);
+                csvContent.AppendLine(String.Format("\"{0}\";\"{1}\";{2}", doc.Item1.Replace("\"","\"\""), cleaned, thematics));
             }
             // Rewrites the whole file from every saved document on each call, so the file always
             // holds all tags so far.
