@@ -74,9 +74,8 @@ namespace InterfaceAnnotation.Control
             StringBuilder csvContent = new StringBuilder();
             foreach(Tuple<String, String> doc in thematizedDocs.Keys)
             {
-                String cleaned = doc.Item2.Replace("\"","\"\"");
                 String thematics = String.Join(", ", thematizedDocs[doc]);
-                csvContent.AppendLine(String.Format("\"{0}\";\"{1}\";{2}", doc.Item1.Replace("\"","\"\""), cleaned, thematics));
+                csvContent.AppendLine(String.Format("\"{0}\";\"{1}\";{2}", doc.Item1.Replace("\"","\"\""), doc.Item2.Replace("\"","\"\""), thematics));
             }
             // Rewrites the whole file from every saved document on each call, so the file always
             // holds all tags so far.
